@@ -1,3 +1,4 @@
+using System.IO;
 using System.Security.Cryptography;
 using System.Collections;
 using System.Security.AccessControl;
@@ -24,7 +25,7 @@ namespace PrilaVo.corelib
             get
             {
                 // This value is logged as the pass count for this class's operations.
-                return 0; // "GOST Р50739-95" passes
+                return 2; // "GOST Р50739-95" passes
             }
         }
 
@@ -35,7 +36,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void EraseAndDeleteFile(string filePath, ref Hashtable usersDeleteStatictic)
         {
-            // The method returns without touching filePath or the statistics table.
+            EraseAndDeleteFile_by_GOST_Р50739_95Algorithm(filePath, ref usersDeleteStatictic);
             return;
         }
 
@@ -46,7 +47,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WipeDriveFreeSpace(string driveName, ref Hashtable usersDeleteStatictic)
         {
-            // Returns with the drive and the statistics left as they were.
+            WipeDriveFreeSpace_by_GOST_Р50739_95Algorithm(driveName, ref usersDeleteStatictic);
             return;
         }
 
@@ -71,8 +72,11 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void EraseAndDeleteFile_by_GOST_Р50739_95Algorithm(string FilePath, ref Hashtable usersDeleteStatictic)
         {
-            // The method returns at once, even for a path that does not exist.
-            return;
+            // A path that does not exist returns at once.
+            if (File.Exists(FilePath) == false)
+                return;
+
+            OverwriteAndDeleteFile(FilePath, Passes("00", RandomPass), ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -83,8 +87,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WipeDriveFreeSpace_by_GOST_Р50739_95Algorithm(string driveName, ref Hashtable usersDeleteStatictic)
         {
-            // The statistics table passed by ref comes back as it was passed in.
-            return;
+            // Rubbish files are not counted: the statistics table comes back as it was passed in.
+            ShipRubbishToDrive(driveName, Passes("00", RandomPass), (int)(csPartitionOperations.GetFreeSpace(driveName) / csPartitionOperations.getClusterSize(driveName)), 1);
         }
 
         /// <summary>
@@ -93,6 +97,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool WipeDrive(string driveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            WipeDrive_by_GOST_Р50739_95Algorithm(driveName.Trim(), ref usersDeleteStatictic, formatedDriveSize);
             // The caller receives true regardless of drive or size.
             return true;
         }
@@ -103,6 +108,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WipeDrive_by_GOST_Р50739_95Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
+            ShipRubbishToDrive(trimmedDriveName, Passes("00", RandomPass), (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
         #endregion

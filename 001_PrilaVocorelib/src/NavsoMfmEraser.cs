@@ -31,7 +31,7 @@ namespace PrilaVo.corelib
             get
             {
                 // The log file records this as the pass count for this class's operations.
-                return 0; // "Navso P 5329 26 MFM" passes
+                return 3; // "Navso P 5329 26 MFM" passes
             }
         }
 
@@ -42,6 +42,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void EraseAndDeleteFile(string filePath, ref Hashtable usersDeleteStatictic)
         {
+            EraseAndDeleteFile_by_Navso_P_5329_26_MFM_Algorithm(filePath, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -51,6 +52,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WipeDriveFreeSpace(string driveName, ref Hashtable usersDeleteStatictic)
         {
+            WipeDriveFreeSpace_by_Navso_P_5329_26_MFM_Algorithm(driveName, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -70,7 +72,8 @@ namespace PrilaVo.corelib
             }
 
 
-            // The statistics table passed by ref comes back unchanged here.
+            InitializeRubbish_for_Navso_P_5329_26_MFM();
+            OverwriteAndDeleteFile(FilePath, Navso_P_5329_26_MFM_rubbishList, ref usersDeleteStatictic);
             return;
         }
 
@@ -91,7 +94,7 @@ namespace PrilaVo.corelib
             // вычисляем число файлов исходя их свободного места на диске, которое равно clusterSize, cумма их размеров равна или очень близка к freeSpaceValue 
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
-            // генерируем множество файлов нулевой длины, используя GUID в качестве имени файла
+            // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
             @ship_Navso_P_5329_26_MFM_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // The count above equals free bytes divided by cluster size, rounded down. For
@@ -106,6 +109,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool WipeDrive(string driveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            WipeDrive_by_Navso_P_5329_26_MFM_Algorithm(driveName.Trim(), ref usersDeleteStatictic, formatedDriveSize);
             // The caller receives true for any drive.
             return true;
         }
@@ -116,6 +120,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WipeDrive_by_Navso_P_5329_26_MFM_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
+            @ship_Navso_P_5329_26_MFM_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 
@@ -126,7 +132,12 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeRubbish_for_Navso_P_5329_26_MFM()
         {
+            if (IsRubbishInitialized_for_Navso_P_5329_26_MFM)
                 return;
+
+            Navso_P_5329_26_MFM_rubbishList.AddRange(Passes(
+                "01", "7F FF FF FF", RandomPass));
+            IsRubbishInitialized_for_Navso_P_5329_26_MFM = true;
         }
         #endregion
     }

@@ -31,7 +31,7 @@ namespace PrilaVo.corelib
             get
             {
                 // This value is logged as the pass count for each operation using this class.
-                return 0; // "Navso P 5329 26 RL" passes
+                return 3; // "Navso P 5329 26 RL" passes
             }
         }
 
@@ -42,6 +42,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void EraseAndDeleteFile(string filePath, ref Hashtable usersDeleteStatictic)
         {
+            EraseAndDeleteFile_by_Navso_P_5329_26_RL_Algorithm(filePath, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -51,6 +52,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WipeDriveFreeSpace(string driveName, ref Hashtable usersDeleteStatictic)
         {
+            WipeDriveFreeSpace_by_Navso_P_5329_26_RL_Algorithm(driveName, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -70,7 +72,8 @@ namespace PrilaVo.corelib
             }
 
 
-            // usersDeleteStatictic is left as received on this path.
+            InitializeRubbish_for_Navso_P_5329_26_RL();
+            OverwriteAndDeleteFile(FilePath, Navso_P_5329_26_RL_rubbishList, ref usersDeleteStatictic);
             return;
         }
 
@@ -91,7 +94,7 @@ namespace PrilaVo.corelib
             // вычисляем число файлов исходя их свободного места на диске, которое равно clusterSize, cумма их размеров равна или очень близка к freeSpaceValue 
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
-            // генерируем множество файлов нулевой длины, используя GUID в качестве имени файла
+            // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
             @ship_Navso_P_5329_26_RL_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // The count above is free bytes divided by cluster size with the remainder dropped.
@@ -106,6 +109,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool WipeDrive(string driveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            WipeDrive_by_Navso_P_5329_26_RL_Algorithm(driveName.Trim(), ref usersDeleteStatictic, formatedDriveSize);
             // This returns true regardless of its arguments.
             return true;
         }
@@ -116,6 +120,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WipeDrive_by_Navso_P_5329_26_RL_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
+            @ship_Navso_P_5329_26_RL_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 
@@ -126,7 +132,12 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeRubbish_for_Navso_P_5329_26_RL()
         {
+            if (IsRubbishInitialized_for_Navso_P_5329_26_RL)
                 return;
+
+            Navso_P_5329_26_RL_rubbishList.AddRange(Passes(
+                "01", "27 FF FF FF", RandomPass));
+            IsRubbishInitialized_for_Navso_P_5329_26_RL = true;
         }
         #endregion
     }

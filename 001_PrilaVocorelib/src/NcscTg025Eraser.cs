@@ -31,7 +31,7 @@ namespace PrilaVo.corelib
             get
             {
                 // The log records this number as the pass count for this class.
-                return 0; // "NCSC TG 025" passes
+                return 3; // "NCSC TG 025" passes
             }
         }
 
@@ -42,6 +42,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void EraseAndDeleteFile(string filePath, ref Hashtable usersDeleteStatictic)
         {
+            EraseAndDeleteFile_by_NCSC_TG_025_Algorithm(filePath, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -51,6 +52,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WipeDriveFreeSpace(string driveName, ref Hashtable usersDeleteStatictic)
         {
+            WipeDriveFreeSpace_by_NCSC_TG_025_Algorithm(driveName, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -70,7 +72,8 @@ namespace PrilaVo.corelib
             }
 
 
-            // The statistics table stays as the caller passed it.
+            InitializeRubbish_for_NCSC_TG_025();
+            OverwriteAndDeleteFile(FilePath, NCSC_TG_025_rubbishList, ref usersDeleteStatictic);
             return;
         }
 
@@ -91,7 +94,7 @@ namespace PrilaVo.corelib
             // вычисляем число файлов исходя их свободного места на диске, которое равно clusterSize, cумма их размеров равна или очень близка к freeSpaceValue 
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
-            // генерируем множество файлов нулевой длины, используя GUID в качестве имени файла
+            // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
             @ship_NCSC_TG_025_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // The count above is free bytes divided by cluster size, rounded down. For example,
@@ -106,6 +109,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool WipeDrive(string driveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            WipeDrive_by_NCSC_TG_025_Algorithm(driveName.Trim(), ref usersDeleteStatictic, formatedDriveSize);
             // Success is returned for every call.
             return true;
         }
@@ -116,6 +120,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WipeDrive_by_NCSC_TG_025_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
+            @ship_NCSC_TG_025_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 
@@ -126,7 +132,12 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeRubbish_for_NCSC_TG_025()
         {
+            if (IsRubbishInitialized_for_NCSC_TG_025)
                 return;
+
+            NCSC_TG_025_rubbishList.AddRange(Passes(
+                "00", "FF", RandomPass));
+            IsRubbishInitialized_for_NCSC_TG_025 = true;
         }
         #endregion
     }

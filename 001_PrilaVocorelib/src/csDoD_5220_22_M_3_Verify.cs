@@ -31,7 +31,7 @@ namespace PrilaVo.corelib
             get
             {
                 // This value goes into the log as the pass count for this class.
-                return 0; // "DoD 5220 22 M 3 Verify" passes
+                return 3; // "DoD 5220 22 M 3 Verify" passes
             }
         }
 
@@ -42,6 +42,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void EraseAndDeleteFile(string filePath, ref Hashtable usersDeleteStatictic)
         {
+            EraseAndDeleteFile_by_DoD_5220_22_M_3_Verify_Algorithm(filePath, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -51,6 +52,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WipeDriveFreeSpace(string driveName, ref Hashtable usersDeleteStatictic)
         {
+            WipeDriveFreeSpace_by_DoD_5220_22_M_3_Verify_Algorithm(driveName, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -69,7 +71,8 @@ namespace PrilaVo.corelib
             }
 
 
-            // usersDeleteStatictic is returned unchanged on this path.
+            InitializeRubbish_for_DoD_5220_22_M_3_Verify();
+            OverwriteAndDeleteFile(FilePath, DoD_5220_22_M_3_Verify_rubbishList, ref usersDeleteStatictic);
             return;
         }
 
@@ -90,7 +93,7 @@ namespace PrilaVo.corelib
             // вычисляем число файлов исходя их свободного места на диске, которое равно clusterSize, cумма их размеров равна или очень близка к freeSpaceValue 
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
-            // генерируем множество файлов нулевой длины, используя GUID в качестве имени файла
+            // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
             @ship_DoD_5220_22_M_3_Verify_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // The count above is free bytes divided by cluster size, truncated. For example,
@@ -105,6 +108,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool WipeDrive(string driveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            WipeDrive_by_DoD_5220_22_M_3_Verify_Algorithm(driveName.Trim(), ref usersDeleteStatictic, formatedDriveSize);
             // Callers always get true from this method.
             return true;
         }
@@ -115,6 +119,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WipeDrive_by_DoD_5220_22_M_3_Verify_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
+            @ship_DoD_5220_22_M_3_Verify_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 
@@ -125,7 +131,12 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeRubbish_for_DoD_5220_22_M_3_Verify()
         {
+            if (IsRubbishInitialized_for_DoD_5220_22_M_3_Verify)
                 return;
+
+            DoD_5220_22_M_3_Verify_rubbishList.AddRange(Passes(
+                "00", "FF", RandomPass));
+            IsRubbishInitialized_for_DoD_5220_22_M_3_Verify = true;
         }
         #endregion
     }

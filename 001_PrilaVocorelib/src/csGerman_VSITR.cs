@@ -32,7 +32,7 @@ namespace PrilaVo.corelib
             get
             {
                 // The log writes this value as the pass count for operations using this class.
-                return 0; // "German VSITR" passes
+                return 7; // "German VSITR" passes
             }
         }
 
@@ -43,6 +43,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void EraseAndDeleteFile(string filePath, ref Hashtable usersDeleteStatictic)
         {
+            EraseAndDeleteFile_by_German_VSITR_Algorithm(filePath, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -52,6 +53,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WipeDriveFreeSpace(string driveName, ref Hashtable usersDeleteStatictic)
         {
+            WipeDriveFreeSpace_by_German_VSITR_Algorithm(driveName, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -71,7 +73,8 @@ namespace PrilaVo.corelib
             }
 
 
-            // On this path the usersDeleteStatictic table is not modified.
+            InitializeRubbish_for_German_VSITR();
+            OverwriteAndDeleteFile(FilePath, German_VSITR_rubbishList, ref usersDeleteStatictic);
             return;
         }
 
@@ -92,7 +95,7 @@ namespace PrilaVo.corelib
             // вычисляем число файлов исходя их свободного места на диске, которое равно clusterSize, cумма их размеров равна или очень близка к freeSpaceValue 
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
-            // генерируем множество файлов нулевой длины, используя GUID в качестве имени файла
+            // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
             @ship_German_VSITR_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // The count above is free bytes divided by cluster size, truncated. For example,
@@ -107,6 +110,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool WipeDrive(string driveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            WipeDrive_by_German_VSITR_Algorithm(driveName.Trim(), ref usersDeleteStatictic, formatedDriveSize);
             // Success is reported for any input.
             return true;
         }
@@ -117,6 +121,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WipeDrive_by_German_VSITR_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
+            @ship_German_VSITR_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 
@@ -128,7 +134,12 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeRubbish_for_German_VSITR()
         {
+            if (IsRubbishInitialized_for_German_VSITR)
                 return;
+
+            German_VSITR_rubbishList.AddRange(Passes(
+                "00", "FF", "00", "FF", "00", "FF", "AA"));
+            IsRubbishInitialized_for_German_VSITR = true;
         }
         #endregion
     }

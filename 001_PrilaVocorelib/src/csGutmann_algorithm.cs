@@ -31,7 +31,7 @@ namespace PrilaVo.corelib
             get
             {
                 // The log file stores this value as the pass count for this class's operations.
-                return 0; // "Gutmann algorithm" passes
+                return 35; // "Gutmann algorithm" passes
             }
         }
 
@@ -42,6 +42,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void EraseAndDeleteFile(string filePath, ref Hashtable usersDeleteStatictic)
         {
+            EraseAndDeleteFile_by_Gutmann_algorithm_Algorithm(filePath, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -51,6 +52,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WipeDriveFreeSpace(string driveName, ref Hashtable usersDeleteStatictic)
         {
+            WipeDriveFreeSpace_by_Gutmann_algorithm_Algorithm(driveName, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -70,7 +72,8 @@ namespace PrilaVo.corelib
             }
 
 
-            // The ref statistics table is not modified here.
+            InitializeRubbish_for_Gutmann_algorithm();
+            OverwriteAndDeleteFile(FilePath, Gutmann_algorithm_rubbishList, ref usersDeleteStatictic);
             return;
         }
 
@@ -91,7 +94,7 @@ namespace PrilaVo.corelib
             // вычисляем число файлов исходя их свободного места на диске, которое равно clusterSize, cумма их размеров равна или очень близка к freeSpaceValue 
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
-            // генерируем множество файлов нулевой длины, используя GUID в качестве имени файла
+            // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
             @ship_Gutmann_algorithm_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // The file count above is free bytes divided by cluster size, rounded down. For
@@ -106,6 +109,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool WipeDrive(string driveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            WipeDrive_by_Gutmann_algorithm_Algorithm(driveName.Trim(), ref usersDeleteStatictic, formatedDriveSize);
             // This returns true for any arguments.
             return true;
         }
@@ -116,6 +120,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WipeDrive_by_Gutmann_algorithm_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
+            @ship_Gutmann_algorithm_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 
@@ -126,7 +132,16 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeRubbish_for_Gutmann_algorithm()
         {
+            if (IsRubbishInitialized_for_Gutmann_algorithm)
                 return;
+
+            Gutmann_algorithm_rubbishList.AddRange(Passes(
+                RandomPass, RandomPass, RandomPass, RandomPass, "55", "AA", "92 49 24", "49 24 92",
+                "24 92 49", "00", "11", "22", "33", "44", "55", "66",
+                "77", "88", "99", "AA", "BB", "CC", "DD", "EE",
+                "FF", "92 49 24", "49 24 92", "24 92 49", "6D B6 DB", "B6 DB 6D", "DB 6D B6", RandomPass,
+                RandomPass, RandomPass, RandomPass));
+            IsRubbishInitialized_for_Gutmann_algorithm = true;
         }
         #endregion
     }

@@ -33,7 +33,7 @@ namespace PrilaVo.corelib
             {
                 // The log records this number as the pass count for every operation that uses this
                 // class.
-                return 0; // "US Air Force 5020" passes
+                return 3; // "US Air Force 5020" passes
             }
         }
 
@@ -44,6 +44,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void EraseAndDeleteFile(string filePath, ref Hashtable usersDeleteStatictic)
         {
+            EraseAndDeleteFile_by_US_Air_Force_5020_Algorithm(filePath, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -53,6 +54,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WipeDriveFreeSpace(string driveName, ref Hashtable usersDeleteStatictic)
         {
+            WipeDriveFreeSpace_by_US_Air_Force_5020_Algorithm(driveName, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -72,7 +74,8 @@ namespace PrilaVo.corelib
             }
 
 
-            // The statistics table passed by ref stays as the caller gave it on this path.
+            InitializeRubbish_for_US_Air_Force_5020();
+            OverwriteAndDeleteFile(FilePath, US_Air_Force_5020_rubbishList, ref usersDeleteStatictic);
             return;
         }
 
@@ -93,7 +96,7 @@ namespace PrilaVo.corelib
             // вычисляем число файлов исходя их свободного места на диске, которое равно clusterSize, cумма их размеров равна или очень близка к freeSpaceValue 
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
-            // генерируем множество файлов нулевой длины, используя GUID в качестве имени файла
+            // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
             @ship_US_Air_Force_5020_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // The file count above is free bytes divided by cluster size, rounded down. For
@@ -108,7 +111,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool WipeDrive(string driveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
-            // This always reports success to the caller.
+            WipeDrive_by_US_Air_Force_5020_Algorithm(driveName.Trim(), ref usersDeleteStatictic, formatedDriveSize);
+            // After the wipe this always reports success to the caller.
             return true;
         }
 
@@ -118,6 +122,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WipeDrive_by_US_Air_Force_5020_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
+            @ship_US_Air_Force_5020_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 
@@ -128,7 +134,12 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeRubbish_for_US_Air_Force_5020()
         {
+            if (IsRubbishInitialized_for_US_Air_Force_5020)
                 return;
+
+            US_Air_Force_5020_rubbishList.AddRange(Passes(
+                "00", "FF", RandomPass));
+            IsRubbishInitialized_for_US_Air_Force_5020 = true;
         }
         #endregion
     }

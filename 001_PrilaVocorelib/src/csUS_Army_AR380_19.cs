@@ -33,7 +33,7 @@ namespace PrilaVo.corelib
             {
                 // The log records this value as the pass count for every operation run with this
                 // class.
-                return 0; // "Army AR380 19" passes
+                return 3; // "Army AR380 19" passes
             }
         }
 
@@ -44,6 +44,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void EraseAndDeleteFile(string filePath, ref Hashtable usersDeleteStatictic)
         {
+            EraseAndDeleteFile_by_US_Army_AR380_19_Algorithm(filePath, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -53,6 +54,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WipeDriveFreeSpace(string driveName, ref Hashtable usersDeleteStatictic)
         {
+            WipeDriveFreeSpace_by_US_Army_AR380_19_Algorithm(driveName, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -72,6 +74,8 @@ namespace PrilaVo.corelib
             }
 
 
+            InitializeRubbish_for_US_Army_AR380_19();
+            OverwriteAndDeleteFile(FilePath, US_Army_AR380_19_rubbishList, ref usersDeleteStatictic);
             return;
         }
 
@@ -92,7 +96,7 @@ namespace PrilaVo.corelib
             // вычисляем число файлов исходя их свободного места на диске, которое равно clusterSize, cумма их размеров равна или очень близка к freeSpaceValue 
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
-            // генерируем множество файлов нулевой длины, используя GUID в качестве имени файла
+            // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
             @ship_US_Army_AR380_19_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // numberOfFiles above is free bytes divided by cluster size, rounded down. For
@@ -108,6 +112,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool WipeDrive(string driveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            WipeDrive_by_US_Army_AR380_19_Algorithm(driveName.Trim(), ref usersDeleteStatictic, formatedDriveSize);
             // Callers get true whatever the drive name or size passed in.
             return true;
         }
@@ -119,6 +124,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WipeDrive_by_US_Army_AR380_19_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
+            @ship_US_Army_AR380_19_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 
@@ -130,7 +137,12 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeRubbish_for_US_Army_AR380_19()
         {
+            if (IsRubbishInitialized_for_US_Army_AR380_19)
                 return;
+
+            US_Army_AR380_19_rubbishList.AddRange(Passes(
+                RandomPass, "55", "AA"));
+            IsRubbishInitialized_for_US_Army_AR380_19 = true;
         }
         #endregion
     }

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Security.Cryptography;
 using System.Collections;
 using System.Security.AccessControl;
@@ -52,7 +54,7 @@ namespace PrilaVo.corelib
             get
             {
                 // The log records this value as the pass count for user-defined runs.
-                return 0; // "UserDefined" passes                    
+                return UserDefined_rubbishList.Count; // "UserDefined" passes
             }
         }
 
@@ -92,8 +94,11 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void EraseAndDeleteFile_by_UserDefined_Algorithm(string FilePath, ref Hashtable usersDeleteStatictic)
         {
-            // The method returns at once for any path, including one that does not exist.
-            return;
+            // A path that does not exist, or no rule set, leaves the file as it is.
+            if (File.Exists(FilePath) == false || IsRubbishInitialized_for_UserDefined == false)
+                return;
+
+            OverwriteAndDeleteFile(FilePath, UserDefined_rubbishList, ref usersDeleteStatictic);
         }
 
         /// <summary>
@@ -103,8 +108,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WipeDriveFreeSpace_by_UserDefined_Algorithm(string driveName, ref Hashtable usersDeleteStatictic)
         {
-            // The method returns with the drive and the statistics left untouched.
-            return;
+            // Rubbish files are not counted; while no rule is set there are no passes to ship.
+            ShipRubbishToDrive(driveName, UserDefined_rubbishList, (int)(csPartitionOperations.GetFreeSpace(driveName) / csPartitionOperations.getClusterSize(driveName)), 1);
         }
 
         /// <summary>
@@ -113,6 +118,7 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool WipeDrive(string driveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            WipeDrive_by_UserDefined_Algorithm(driveName.Trim(), ref usersDeleteStatictic, formatedDriveSize);
             // This returns true for any input.
             return true;
         }
@@ -123,6 +129,8 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WipeDrive_by_UserDefined_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
+            EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
+            ShipRubbishToDrive(trimmedDriveName, UserDefined_rubbishList, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 
@@ -133,16 +141,22 @@ namespace PrilaVo.corelib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void InitializeRubbish_for_UserDefined_algorithm(string pattern)
         {
-            // Nothing is stored, and the static flag is not changed.
-            return;
+            // The rule is its passes, one byte in hex a pass, separated by spaces: "00 FF 55".
+            // An empty pattern leaves no rule set.
+            UserDefined_rubbishList.Clear();
+            UserDefined_rubbishList.AddRange(Passes(pattern.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)));
+            IsRubbishInitialized_for_UserDefined = UserDefined_rubbishList.Count > 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string[] GetUserDefinedAlgorithmRule()
         {
-            // Callers receive null, not an empty array, so they must check for null before
-            // indexing.
-            return null;
+            // Callers receive null, not an empty array, while no rule is set, so they must check
+            // for null before indexing.
+            if (IsRubbishInitialized_for_UserDefined == false)
+                return null;
+
+            return Array.ConvertAll(UserDefined_rubbishList.ToArray(), pass => BitConverter.ToString((byte[])pass));
         }
     }
 }
