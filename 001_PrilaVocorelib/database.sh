@@ -10,4 +10,4 @@ as_postgres psql -qtAc "SELECT 1 FROM pg_roles WHERE rolname = 'prilavo'" | grep
     as_postgres psql -qc "CREATE ROLE prilavo LOGIN PASSWORD 'prilavo'"
 as_postgres psql -qtAc "SELECT 1 FROM pg_database WHERE datname = 'prilavo'" | grep -q 1 ||
     as_postgres createdb -O prilavo prilavo
-PGPASSWORD=prilavo psql -q -h localhost -U prilavo -d prilavo -f "$schema"
+PGPASSWORD=prilavo PGOPTIONS=--client-min-messages=warning psql -q -h localhost -U prilavo -d prilavo -f "$schema"
