@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Diagnostics;
 using Npgsql;
 using PrilaVo.corelib;
 using Xunit;
@@ -52,13 +51,7 @@ namespace PrilaVo.Tests
 
         static void RunUpdateManager(string arguments)
         {
-            ProcessStartInfo startInfo = new ProcessStartInfo("mono", "\"" + updateManager + "\" " + arguments);
-            startInfo.UseShellExecute = false;
-            using (Process process = Process.Start(startInfo))
-            {
-                process.WaitForExit();
-                Assert.Equal(0, process.ExitCode);
-            }
+            TestFolders.Run("mono", "\"" + updateManager + "\" " + arguments);
         }
 
         [Fact]
