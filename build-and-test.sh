@@ -4,5 +4,5 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all PATH="$PWD/stubs:$PATH"
-bash 001_PrilaVocorelib/database.sh
+bash PrilaVo.corelib/database.sh
 dotnet test PrilaVo.sln
