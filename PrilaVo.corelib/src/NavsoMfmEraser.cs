@@ -95,7 +95,7 @@ namespace PrilaVo.corelib
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
             // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
-            @ship_Navso_P_5329_26_MFM_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
+            ship_Navso_P_5329_26_MFM_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // The count above equals free bytes divided by cluster size, rounded down. For
             // example, 12,288 bytes with 4,096-byte clusters gives 3. A cluster size of 0 throws,
@@ -121,7 +121,7 @@ namespace PrilaVo.corelib
         private void WipeDrive_by_Navso_P_5329_26_MFM_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
             EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
-            @ship_Navso_P_5329_26_MFM_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
+            ship_Navso_P_5329_26_MFM_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 

@@ -95,7 +95,7 @@ namespace PrilaVo.corelib
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
             // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
-            @ship_Navso_P_5329_26_RL_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
+            ship_Navso_P_5329_26_RL_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // The count above is free bytes divided by cluster size with the remainder dropped.
             // For example, 5,000 bytes with 4,096-byte clusters gives 1. Zero cluster size throws
@@ -121,7 +121,7 @@ namespace PrilaVo.corelib
         private void WipeDrive_by_Navso_P_5329_26_RL_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
             EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
-            @ship_Navso_P_5329_26_RL_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
+            ship_Navso_P_5329_26_RL_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 

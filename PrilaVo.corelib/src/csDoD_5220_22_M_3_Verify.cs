@@ -94,7 +94,7 @@ namespace PrilaVo.corelib
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
             // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
-            @ship_DoD_5220_22_M_3_Verify_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
+            ship_DoD_5220_22_M_3_Verify_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // The count above is free bytes divided by cluster size, truncated. For example,
             // 40,000 bytes with 4,096-byte clusters gives 9. A cluster size of 0 raises
@@ -120,7 +120,7 @@ namespace PrilaVo.corelib
         private void WipeDrive_by_DoD_5220_22_M_3_Verify_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
             EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
-            @ship_DoD_5220_22_M_3_Verify_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
+            ship_DoD_5220_22_M_3_Verify_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 

@@ -96,7 +96,7 @@ namespace PrilaVo.corelib
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
             // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
-            @ship_German_VSITR_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
+            ship_German_VSITR_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // The count above is free bytes divided by cluster size, truncated. For example,
             // 1,048,576 free bytes with 4,096-byte clusters gives 256. A zero cluster size throws
@@ -122,7 +122,7 @@ namespace PrilaVo.corelib
         private void WipeDrive_by_German_VSITR_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
             EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
-            @ship_German_VSITR_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
+            ship_German_VSITR_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 

@@ -95,7 +95,7 @@ namespace PrilaVo.corelib
             int numberOfFiles = (int)(freeSpaceValue / clusterSize);
 
             // генерируем множество файлов длиной в кластер, используя GUID в качестве имени файла
-            @ship_Gutmann_algorithm_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
+            ship_Gutmann_algorithm_rubbish_to_drive(driveName, ref  usersDeleteStatictic, numberOfFiles, 1);
 
             // The file count above is free bytes divided by cluster size, rounded down. For
             // example, 65,536 bytes with 4,096-byte clusters gives 16. Zero cluster size throws,
@@ -121,7 +121,7 @@ namespace PrilaVo.corelib
         private void WipeDrive_by_Gutmann_algorithm_Algorithm(string trimmedDriveName, ref Hashtable usersDeleteStatictic, long formatedDriveSize)
         {
             EraseEveryFile(trimmedDriveName, ref usersDeleteStatictic);
-            @ship_Gutmann_algorithm_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
+            ship_Gutmann_algorithm_rubbish_to_drive(trimmedDriveName, ref usersDeleteStatictic, (int)(formatedDriveSize / csPartitionOperations.getClusterSize(trimmedDriveName)), 1);
             return;
         }
 
