@@ -95,7 +95,7 @@ namespace PrilaVo.Tests
             }
 
             ArrayList passes = (ArrayList)typeof(csGutmann_algorithm).GetField("Gutmann_algorithm_rubbishList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            string[] random4 = Enumerable.Repeat("random", 4).ToArray();
+            string[] random4 = Enumerable.Repeat(csTerminationAlgotithm.RandomPass, 4).ToArray();
             string[] expected = random4.Concat(new[] { "55", "AA", "92-49-24", "49-24-92", "24-92-49" })
                 .Concat(Enumerable.Range(0, 16).Select(i => (i * 0x11).ToString("X2")))
                 .Concat(new[] { "92-49-24", "49-24-92", "24-92-49", "6D-B6-DB", "B6-DB-6D", "DB-6D-B6" }).Concat(random4).ToArray();

@@ -64,7 +64,7 @@ namespace PrilaVo.Tests
             AddUpdateFile("App.dll", "new library");
 
             // the folder's space splits it in two arguments, as a command line does
-            RunUpdateManager(connectionString.Replace(' ', '|') + " " + applicationName + " AppService " + externalID + " " + parentID + " " + folder);
+            RunUpdateManager(connectionString.Replace(' ', csAssistantMethods.separator) + " " + applicationName + " AppService " + externalID + " " + parentID + " " + folder);
 
             Assert.Equal("new program", File.ReadAllText(Path.Combine(folder, "App.exe")));
             Assert.Equal("new library", File.ReadAllText(Path.Combine(folder, "App.dll")));
